@@ -50,7 +50,8 @@ namespace newBioinfProekt
             startState,
             moveRbsr,
             showCrp,
-            moveCrp
+            moveCrp,
+            showPolimerase
 
         }
 

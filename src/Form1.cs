@@ -220,6 +220,8 @@ namespace newBioinfProekt
         private void Form1_SizeChanged(object sender, EventArgs e)
         {
             Debug.WriteLine("ClientSize: " + ClientSize);
+            // InitializeComponent's auto-scaling resizes the form before master exists.
+            if (master == null) return;
             // Below this size the layout is left as it was.
             if (ClientSize.Width < 1000 || ClientSize.Height < 500) return;
             label1.Left=(ClientSize.Width-label1.Width)/2;

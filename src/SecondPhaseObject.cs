@@ -130,7 +130,7 @@ namespace newBioinfProekt
         }
 
         public enum States { emptyState, showPolimerase, tryPolimerase, deleteUnnecessary, goPolimerase,
-                            hidePolimeraseShowStrelki, hideStrelki };
+                            hidePolimeraseShowStrelki, hideStrelki, down };
 
         /// <summary>
         /// This resets all per-stage state and empties every element list so a fresh cycle can

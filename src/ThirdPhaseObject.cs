@@ -12,7 +12,7 @@ namespace newBioinfProekt
         /// The order is significant: the timer moves on with curentState + 1, and startMove does
         /// nothing past reapearNew, so stages must stay listed in play order.
         /// </summary>
-        public enum States { emptyState, goRbsR, showRibose, matchRibose, disapearMatched, reapearNew };
+        public enum States { emptyState, goRbsR, showRibose, matchRibose, disapearMatched, reapearNew, goUpActually };
 
         public override event EventHandler StateChanged;
         private Timer timer;
