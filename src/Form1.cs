@@ -229,7 +229,7 @@ namespace newBioinfProekt
             
             
             SizeF potentialSize=new SizeF(ClientSize.Width*skaleFormaPict.Width,ClientSize.Height*skaleFormaPict.Height);
-            SizeF skali=new SizeF(potentialSize.Width/startPicSize.Width,potentialSize.Height/startPicSize.Width);
+            SizeF skali=new SizeF(potentialSize.Width/startPicSize.Width,potentialSize.Height/startPicSize.Height);
             // The branch picks which side to keep and derives the other from the aspect ratio.
             // skaleGrafika becomes the scale against startPicSize.
             if (skali.Height <skali.Width)
@@ -245,7 +245,10 @@ namespace newBioinfProekt
                  potentialSize.Height = potentialSize.Width * skalePict.Width;
                 skaleGrafika = (potentialSize.Width / startPicSize.Width);
             }
-            pictureBox1.Size = Size.Round(potentialSize);
+            // Mono undoes a Left that the picture's SizeChanged sets while it resizes, so the
+            // picture is centred in the same call that sizes it.
+            Size size = Size.Round(potentialSize);
+            pictureBox1.SetBounds((ClientSize.Width - size.Width) / 2, pictureBox1.Top, size.Width, size.Height);
 			pictureBox1.Invalidate(true);
         }
 

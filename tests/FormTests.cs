@@ -63,6 +63,15 @@ namespace newBioinfProekt.Tests
             } while (!done());
         }
 
+        /// <summary>
+        /// The X server reports moves and sizes back a little later; wait for them.
+        /// </summary>
+        void Settle()
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            Pump(() => sw.ElapsedMilliseconds > 300);
+        }
+
         void Step()
         {
             button.PerformClick();
@@ -71,6 +80,26 @@ namespace newBioinfProekt.Tests
         }
 
         object Master { get { return Field(form, "master"); } }
+
+        /// <summary>
+        /// The paint scales by s, then moves by (20s, 10s) in scaled units.
+        /// </summary>
+        Point ToPicture(PointF p)
+        {
+            float s = (float)Field(form, "scaleF") * (float)Field(form, "skaleGrafika");
+            return new Point((int)(s * (p.X + 20 * s)), (int)(s * (p.Y + 10 * s)));
+        }
+
+        /// <summary>
+        /// Raises the picture's Click with the MouseEventArgs that a real click carries.
+        /// </summary>
+        void ClickPicture(PointF p)
+        {
+            Point at = ToPicture(p);
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Get<PictureBox>("pictureBox1"), new object[] { click });
+        }
 
         List<DrawPic> Pool()
         {
@@ -94,7 +123,6 @@ namespace newBioinfProekt.Tests
             List<DrawPic> pool = Pool();
             Assert.Equal(6, pool.Count);
             PictureBox picture = Get<PictureBox>("pictureBox1");
-            float s = (float)Field(form, "scaleF") * (float)Field(form, "skaleGrafika");
             using (Bitmap shot = new Bitmap(picture.Width, picture.Height))
             {
                 picture.DrawToBitmap(shot, new Rectangle(Point.Empty, picture.Size));
@@ -103,11 +131,13 @@ namespace newBioinfProekt.Tests
                     PointF c = d.getMidLoc();
                     Assert.InRange(c.X, 0, 3 * 2.28f * 54);
                     Assert.InRange(c.Y, 0, 4 * 2.07f * 89);
-                    Color px = shot.GetPixel((int)(s * (c.X + 20 * s)), (int)(s * (c.Y + 10 * s)));
+                    Point at = ToPicture(c);
+                    Color px = shot.GetPixel(at.X, at.Y);
                     Assert.Equal(Color.FromArgb(211, 95, 141).ToArgb(), px.ToArgb());
                 }
                 // The DNA picture starts 6.72 reference widths to the right.
-                Color dna = shot.GetPixel((int)(s * (6.72f * 54 + 300 + 20 * s)), (int)(s * (400 + 10 * s)));
+                Point inDna = ToPicture(new PointF(6.72f * 54 + 300, 400));
+                Color dna = shot.GetPixel(inDna.X, inDna.Y);
                 Assert.Equal(Color.FromArgb(211, 211, 211).ToArgb(), dna.ToArgb());
             }
         }
@@ -135,6 +165,32 @@ namespace newBioinfProekt.Tests
             Assert.Equal(descr[1], caption.Text);
             Step();
             Assert.Equal(descr[2], caption.Text);
+        }
+
+        [Fact]
+        public void Resize_FitsThePictureCentredAtItsAspectAndClicksStillHit()
+        {
+            PictureBox picture = Get<PictureBox>("pictureBox1");
+            foreach (Size client in new[] { new Size(1000, 900), new Size(1600, 600) })
+            {
+                form.ClientSize = client;
+                Settle();
+                double room = client.Width * 0.93, roomHeight = client.Height * 0.87;
+                Assert.True(picture.Width <= room + 1 && picture.Height <= roomHeight + 1, picture.Size + " in " + client);
+                // The side that limits the fit is filled.
+                Assert.True(Math.Abs(picture.Width - room) <= 1 || Math.Abs(picture.Height - roomHeight) <= 1, picture.Size + " in " + client);
+                Assert.InRange((double)picture.Width / picture.Height, 1785.06 / 940 - 0.01, 1785.06 / 940 + 0.01);
+                Assert.InRange(picture.Left - (client.Width - picture.Width) / 2, -1, 1);
+                Label title = Get<Label>("label1");
+                Assert.InRange(title.Left - (client.Width - title.Width) / 2, -1, 1);
+            }
+            Rectangle kept = picture.Bounds;
+            form.ClientSize = new Size(900, 600);
+            Settle();
+            Assert.Equal(kept, picture.Bounds);
+
+            ClickPicture(Pool()[0].getMidLoc());
+            Assert.Equal("Pause Simulation", button.Text);
         }
     }
 }
