@@ -1,39 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace newBioinfProekt.Tests
 {
     /// <summary>
-    /// Drives the real Form1, as Program.Main creates it, through its controls. Under Mono an
-    /// exception in a timer tick goes to Application.ThreadException; it is kept there and
-    /// rethrown by Pump, so that it fails the test instead of opening a dialog.
+    /// Drives the real Form1, as Program.Main creates it, through its controls.
     /// </summary>
     public class FormTests : IDisposable
     {
-        static Exception uiError;
-        static FormTests()
-        {
-            Application.ThreadException += (s, e) => uiError = e.Exception;
-        }
-
         readonly Form1 form;
         readonly Button button;
 
         public FormTests()
         {
-            uiError = null;
             form = new Form1();
             form.Show();
             button = Get<Button>("button1");
-            Pump(() => true);
+            Ui.Pump(() => true);
         }
 
         public void Dispose()
@@ -46,47 +34,21 @@ namespace newBioinfProekt.Tests
             return (T)form.Controls[name];
         }
 
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        void Pump(Func<bool> done, int maxMs = 20000)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            do
-            {
-                Application.DoEvents();
-                if (uiError != null) throw new Exception("Exception on the UI thread", uiError);
-                Assert.True(sw.ElapsedMilliseconds < maxMs, "timed out");
-                Thread.Sleep(2);
-            } while (!done());
-        }
-
-        /// <summary>
-        /// The X server reports moves and sizes back a little later; wait for them.
-        /// </summary>
-        void Settle()
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            Pump(() => sw.ElapsedMilliseconds > 300);
-        }
-
         void Step()
         {
             button.PerformClick();
             Assert.Equal("Pause Simulation", button.Text);
-            Pump(() => button.Text == "Start Next Phase");
+            Ui.Pump(() => button.Text == "Start Next Phase");
         }
 
-        object Master { get { return Field(form, "master"); } }
+        object Master { get { return Ui.Field(form, "master"); } }
 
         /// <summary>
         /// The paint scales by s, then moves by (20s, 10s) in scaled units.
         /// </summary>
         Point ToPicture(PointF p)
         {
-            float s = (float)Field(form, "scaleF") * (float)Field(form, "skaleGrafika");
+            float s = (float)Ui.Field(form, "scaleF") * (float)Ui.Field(form, "skaleGrafika");
             return new Point((int)(s * (p.X + 20 * s)), (int)(s * (p.Y + 10 * s)));
         }
 
@@ -101,9 +63,14 @@ namespace newBioinfProekt.Tests
                 .Invoke(Get<PictureBox>("pictureBox1"), new object[] { click });
         }
 
+        List<String> Descr()
+        {
+            return (List<String>)Ui.Field(Master, "descr");
+        }
+
         List<DrawPic> Pool()
         {
-            return ((FirstPhaseObject)Field(Master, "firstObj")).elementi;
+            return ((FirstPhaseObject)Ui.Field(Master, "firstObj")).elementi;
         }
 
         [Fact]
@@ -145,8 +112,8 @@ namespace newBioinfProekt.Tests
         [Fact]
         public void StartMove_StepsThroughTheThreePhasesAndWrapsRound()
         {
-            List<String> descr = (List<String>)Field(Master, "descr");
-            List<String> labelText = (List<String>)Field(Master, "labelText");
+            List<String> descr = Descr();
+            List<String> labelText = (List<String>)Ui.Field(Master, "labelText");
             Label caption = Get<Label>("label1"), element = Get<Label>("label4");
             // Phase 1 has 3 steps, phase 2 has 6 and phase 3 has 5; each step shows its caption.
             Type[] phases = { typeof(FirstPhaseObject), typeof(SecondPhaseObject), typeof(ThirdPhaseObject) };
@@ -155,12 +122,12 @@ namespace newBioinfProekt.Tests
             for (int p = 0; p < 3; p++)
                 for (int k = 0; k < steps[p]; k++, i++)
                 {
-                    Assert.IsType(phases[p], Field(Master, "currentPhase"));
+                    Assert.IsType(phases[p], Ui.Field(Master, "currentPhase"));
                     Step();
                     Assert.Equal(descr[i], caption.Text);
                     Assert.Equal(labelText[i], element.Text);
                 }
-            Assert.IsType<FirstPhaseObject>(Field(Master, "currentPhase"));
+            Assert.IsType<FirstPhaseObject>(Ui.Field(Master, "currentPhase"));
             Step();
             Assert.Equal(descr[1], caption.Text);
             Step();
@@ -174,7 +141,7 @@ namespace newBioinfProekt.Tests
             foreach (Size client in new[] { new Size(1000, 900), new Size(1600, 600) })
             {
                 form.ClientSize = client;
-                Settle();
+                Ui.Settle();
                 double room = client.Width * 0.93, roomHeight = client.Height * 0.87;
                 Assert.True(picture.Width <= room + 1 && picture.Height <= roomHeight + 1, picture.Size + " in " + client);
                 // The side that limits the fit is filled.
@@ -186,11 +153,105 @@ namespace newBioinfProekt.Tests
             }
             Rectangle kept = picture.Bounds;
             form.ClientSize = new Size(900, 600);
-            Settle();
+            Ui.Settle();
             Assert.Equal(kept, picture.Bounds);
 
             ClickPicture(Pool()[0].getMidLoc());
             Assert.Equal("Pause Simulation", button.Text);
+        }
+
+        [Fact]
+        public void Button_PausesTheRunningStepAndResumesIt()
+        {
+            FirstPhaseObject first = (FirstPhaseObject)Ui.Field(Master, "firstObj");
+            PointF start = Pool()[0].getLoc();
+            button.PerformClick();
+            Ui.Settle(200);
+            button.PerformClick();
+            Assert.Equal("Start Simulation", button.Text);
+            PointF paused = Pool()[0].getLoc();
+            Assert.NotEqual(start, paused);
+            Ui.Settle(500);
+            Assert.Equal(paused, Pool()[0].getLoc());
+
+            button.PerformClick();
+            Assert.Equal("Pause Simulation", button.Text);
+            Ui.Pump(() => button.Text == "Start Next Phase");
+            Assert.Equal(Descr()[1], Get<Label>("label1").Text);
+            // Resumed, not set up again: each repressor that left the pool freed its cell once.
+            int left = Pool().Count(d => d.getMidLoc().X > 3 * 2.28f * 54);
+            Assert.InRange(left, 1, 3);
+            Assert.Equal(6 + left, first.slobodniSpaces.Count);
+        }
+
+        [Fact]
+        public void PictureClick_OnTheNamedElementStartsTheStep()
+        {
+            PointF empty = new PointF(1500, 800);
+            ClickPicture(empty);
+            Ui.Settle(100);
+            Assert.Equal("StartMove", button.Text);
+            // Near the far corner of a 54×89 repressor, so that the click's mapping must be exact.
+            ClickPicture(PointF.Add(Pool()[0].getLoc(), new SizeF(50, 85)));
+            Assert.Equal("Pause Simulation", button.Text);
+            Ui.Pump(() => button.Text == "Start Next Phase");
+            Step();
+            Step();
+            // In the step after "CRP bind", any click starts it.
+            ClickPicture(empty);
+            Assert.Equal("Pause Simulation", button.Text);
+            Assert.Equal(Descr()[4], Get<Label>("label1").Text);
+        }
+
+        [Fact]
+        public void ContinuousPlay_RunsStepsOnItsOwnUntilStopped()
+        {
+            Button play = Get<Button>("button2");
+            Label caption = Get<Label>("label1");
+            play.PerformClick();
+            Assert.Equal("Stop Playing", play.Text);
+            Assert.False(button.Visible);
+            Assert.False(Get<NumericUpDown>("numericUpDown1").Visible);
+            Ui.Pump(() => caption.Text == Descr()[4]);
+
+            play.PerformClick();
+            Assert.Equal("Continuous Play", play.Text);
+            Assert.True(button.Visible);
+            Ui.Settle(1500);
+            Assert.Equal(Descr()[4], caption.Text);
+        }
+
+        [Fact]
+        public void NumberBox_RestartsWithThatManyRepressorsBeforeTheFirstStep()
+        {
+            NumericUpDown box = Get<NumericUpDown>("numericUpDown1");
+            box.Value = 3;
+            Assert.Equal(3, Pool().Count);
+            Step();
+            Assert.False(box.Visible);
+            Assert.Equal(Descr()[1], Get<Label>("label1").Text);
+        }
+
+        [Fact]
+        public void HandOvers_PassTheBoundElementsOnAndRefillThePool()
+        {
+            FirstPhaseObject first = (FirstPhaseObject)Ui.Field(Master, "firstObj");
+            SecondPhaseObject second = (SecondPhaseObject)Ui.Field(Master, "secondObj");
+            for (int i = 0; i < 3; i++)
+                Step();
+            int travelled = 6 - first.elementi.Count;
+            Assert.InRange(travelled, 1, 3);
+            Assert.Equal(travelled, second.elementirbsR.Count);
+            Assert.Equal(4 - travelled, ((List<DrawPic>)Ui.Field(second, "elementicrP")).Count);
+
+            for (int i = 3; i < 14; i++)
+                Step();
+            // The pool holds the repressors that stayed and the new ones, each in its own cell.
+            Assert.True(first.elementi.Count > 6 - travelled);
+            Assert.Equal(first.elementi.Count, first.zafateniSpaces.Count);
+            Assert.Equal(12 - first.elementi.Count, first.slobodniSpaces.Count);
+            for (int i = 0; i < first.elementi.Count; i++)
+                Assert.Equal(first.zafateniSpaces[i], Ui.Cell(first.elementi[i]));
         }
     }
 }
