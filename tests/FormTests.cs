@@ -86,7 +86,7 @@ namespace newBioinfProekt.Tests
             Assert.Equal("Continuous Play", Get<Button>("button2").Text);
             Assert.Equal(6m, Get<NumericUpDown>("numericUpDown1").Value);
 
-            // The pool is the 3×4 grid of cells left of the DNA, each 2.28 × 2.07 repressors.
+            // The pool is the 3×4 grid of cells left of the DNA.
             List<DrawPic> pool = Pool();
             Assert.Equal(6, pool.Count);
             PictureBox picture = Get<PictureBox>("pictureBox1");
@@ -96,8 +96,8 @@ namespace newBioinfProekt.Tests
                 foreach (DrawPic d in pool)
                 {
                     PointF c = d.getMidLoc();
-                    Assert.InRange(c.X, 0, 3 * 2.28f * 54);
-                    Assert.InRange(c.Y, 0, 4 * 2.07f * 89);
+                    Assert.InRange(c.X, 0, 3 * Ui.CellWidth);
+                    Assert.InRange(c.Y, 0, 4 * Ui.CellHeight);
                     Point at = ToPicture(c);
                     Color px = shot.GetPixel(at.X, at.Y);
                     Assert.Equal(Color.FromArgb(211, 95, 141).ToArgb(), px.ToArgb());
@@ -179,7 +179,7 @@ namespace newBioinfProekt.Tests
             Ui.Pump(() => button.Text == "Start Next Phase");
             Assert.Equal(Descr()[1], Get<Label>("label1").Text);
             // Resumed, not set up again: each repressor that left the pool freed its cell once.
-            int left = Pool().Count(d => d.getMidLoc().X > 3 * 2.28f * 54);
+            int left = Pool().Count(d => d.getMidLoc().X > 3 * Ui.CellWidth);
             Assert.InRange(left, 1, 3);
             Assert.Equal(6 + left, first.slobodniSpaces.Count);
         }

@@ -44,10 +44,12 @@ namespace newBioinfProekt.Tests
         /// <summary>
         /// The pool is a grid of 3 columns by 4 rows; a cell is 2.28 × 2.07 of the 54×89 repressor.
         /// </summary>
+        public const float CellWidth = 2.28f * 54, CellHeight = 2.07f * 89;
+
         public static int Cell(DrawPic d)
         {
             PointF c = d.getMidLoc();
-            return (int)(c.Y / (2.07f * 89)) * 3 + (int)(c.X / (2.28f * 54));
+            return (int)(c.Y / CellHeight) * 3 + (int)(c.X / CellWidth);
         }
 
         /// <summary>
