@@ -78,7 +78,7 @@ namespace newBioinfProekt
             timer.Interval = interval;
 
             this.interval = interval;
-            this.howLong = 0;
+            this.howLong = -interval;
 
             elementi = new List<DrawPic>();
             elementiCrp = new List<DrawPic>();
@@ -109,9 +109,10 @@ namespace newBioinfProekt
       
         public override void startMove()
         {
-            // A paused phase with time left resumes. Once a phase ends, howLong is negative, so
-            // the next call sets up the new state instead.
-            if (!timer.Enabled &&  howLong > 0)          
+            // A running phase goes on, and a paused one resumes while its last tick is still due
+            // (howLong > -interval). Once a phase ends, howLong is -interval or less, so the next
+            // call sets up the new state instead.
+            if (timer.Enabled ||  howLong > -interval)          
             timer.Start();
             
             

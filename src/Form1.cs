@@ -263,6 +263,7 @@ namespace newBioinfProekt
             Image slika=Properties.Resources.staticDnas;
 
             e.Graphics.DrawImage(slika, startDnaX, 0, slika.Width, slika.Height);
+            slika.Dispose();
             master.Draw(e.Graphics);
         }
 

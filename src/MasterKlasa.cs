@@ -293,20 +293,22 @@ namespace newBioinfProekt
             clientWidth=client;
         }
         /// <summary>
-        /// Continuous play starts at once and hides the manual button until it is turned off.
+        /// Continuous play starts at once, or when the running step ends, and hides the manual
+        /// button until it is turned off.
         /// </summary>
         public void setContinuous(bool vred)
         {
             continuousPlay = vred;
             if (continuousPlay)
             {
-                OnClick();
+                if (!currentPhaseRunning) OnClick();
                 kopceZaKontrola.Visible = false;
             }
             else
             {
                 currentPhase.stopMove();
-                currentPhaseRunning = !currentPhaseRunning;
+                awaitTime.Stop();
+                currentPhaseRunning = false;
                 kopceZaKontrola.Text = "Start Simulation";
                 kopceZaKontrola.Visible = true;
             }

@@ -94,7 +94,7 @@ namespace newBioinfProekt
             rbsrReference = rbsr;
             startDnaX = startDna;
 
-            this.howLong = 0;
+            this.howLong = -interval;
 
             // The fixed seed makes the number of produced repressors repeat the same way from run
             // to run.
@@ -165,9 +165,10 @@ namespace newBioinfProekt
         public override void startMove()
         {
 
-            // A stage paused by stopMove still has time left (howLong > 0), so the next call only
-            // resumes the timer and does not set up the stage again.
-            if (!timer.Enabled && howLong > 0)
+            // A running stage goes on, and one paused by stopMove still has its last tick due
+            // (howLong > -interval), so the next call only resumes the timer and does not set up
+            // the stage again.
+            if (timer.Enabled || howLong > -interval)
             {
                 timer.Start();
                 return;
@@ -213,9 +214,6 @@ namespace newBioinfProekt
                 howLong = 1500;
                 doFade[0] = false;
                 setupGoPolymerase();              
-
-                elementicrP.Clear();
-                elementirbsR.Clear();
 
                 setupFade(elementicrP, true);
                 doFade[1] = true;

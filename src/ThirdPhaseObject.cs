@@ -52,7 +52,7 @@ namespace newBioinfProekt
             timer=new Timer();
             timer.Interval=interval;
             this.interval=interval;
-            this.howLong = 0;
+            this.howLong = -interval;
             elementiRibose = new List<DrawPic>();
             elementirbsR = new List<DrawPic>();
             elementiNew = new List<DrawPic>();
@@ -87,9 +87,10 @@ namespace newBioinfProekt
         }
         public override void startMove()
         {
-            // This resumes a stage paused by stopMove with its remaining time. A finished stage
-            // leaves howLong at zero or below, so it falls through to set up the next stage.
-            if (!timer.Enabled && howLong > 0)
+            // This keeps a running stage going and resumes one paused by stopMove while its last
+            // tick is still due. A finished stage leaves howLong at -interval or below, so it
+            // falls through to set up the next stage.
+            if (timer.Enabled || howLong > -interval)
             { timer.Start();return; }
             if (curentState > States.reapearNew)
             {

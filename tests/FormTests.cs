@@ -44,6 +44,16 @@ namespace newBioinfProekt.Tests
         object Master { get { return Ui.Field(form, "master"); } }
 
         /// <summary>
+        /// Pauses the running step as if only its last tick were left, and resumes it.
+        /// </summary>
+        void PauseBeforeLastTick(object phase, int howLong)
+        {
+            button.PerformClick();
+            phase.GetType().GetField("howLong", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(phase, howLong);
+            button.PerformClick();
+        }
+
+        /// <summary>
         /// The paint scales by s, then moves by (20s, 10s) in scaled units.
         /// </summary>
         Point ToPicture(PointF p)
@@ -182,6 +192,23 @@ namespace newBioinfProekt.Tests
             int left = Pool().Count(d => d.getMidLoc().X > 3 * Ui.CellWidth);
             Assert.InRange(left, 1, 3);
             Assert.Equal(6 + left, first.slobodniSpaces.Count);
+
+            // A start while the step runs, or a resume when only its last tick is due, goes on
+            // with the step and does not set it up again.
+            button.PerformClick();
+            first.startMove();
+            PauseBeforeLastTick(first, 0);
+            Ui.Pump(() => button.Text == "Start Next Phase");
+            Assert.Equal(4, ((List<DrawPic>)Ui.Field(first, "elementiCrp")).Count);
+
+            for (int i = 3; i < 10; i++)
+                Step();
+            ThirdPhaseObject third = (ThirdPhaseObject)Ui.Field(Master, "thirdObj");
+            button.PerformClick();
+            // 800 ms in 15 ms ticks leaves -10 before the last tick.
+            PauseBeforeLastTick(third, -10);
+            Ui.Pump(() => button.Text == "Start Next Phase");
+            Assert.Equal(9 - ((List<DrawPic>)Ui.Field(third, "elementirbsR")).Count, ((List<int>)Ui.Field(third, "slobodniEndSpaces")).Count);
         }
 
         [Fact]
@@ -219,6 +246,11 @@ namespace newBioinfProekt.Tests
             Assert.True(button.Visible);
             Ui.Settle(1500);
             Assert.Equal(Descr()[4], caption.Text);
+
+            // Turned on while a step runs, play lets that step end and goes on from there.
+            button.PerformClick();
+            play.PerformClick();
+            Ui.Pump(() => caption.Text == Descr()[6]);
         }
 
         [Fact]
